@@ -1,0 +1,18 @@
+using Finkit.ManicTime.Shared.Plugins;
+using ManicTime.Client.Tracker.EventTracking.Publishers.ApplicationTracking;
+using Plugins.AutoDeskInventor;
+
+namespace Plugins.AutoDeskInventor;
+
+[Plugin]
+public class PluginRegistrator
+{
+    /// <summary>
+    /// The plug-in host constructs this and supplies the registry.
+    /// </summary>
+    public PluginRegistrator(IServiceRegistry serviceRegistry)
+    {
+        // There is one retriever instance for the whole session.
+        serviceRegistry.RegisterInstance<IDocumentRetreiver>(new InventorRetriever());
+    }
+}
