@@ -64,4 +64,20 @@ public class InventorRetriever : DocumentRetreiverBase
     }
 
     private readonly Dictionary<string, DocumentInfo> _documents = new();
+
+    protected override DocumentInfo? GetDocumentInfo(ApplicationInfo application)
+    {
+        try
+        {
+            var documentInfo = QueryDocumentInfo();
+            if (documentInfo != null)
+                _documents[application.WindowTitle] = documentInfo;
+            return documentInfo;
+        }
+        catch (COMException e) when ((uint)e.ErrorCode == RpcServerCallRetryLater)
+        {
+            // The application is busy, so the window keeps the document last found for it.
+            return _documents.GetValueOrDefault(application.WindowTitle);
+        }
+    }
 }
