@@ -10,7 +10,7 @@ public class PluginTests : IServiceRegistry
 {
     private readonly List<(Type Type, object? Instance)> _registered = new();
 
-    public void RegisterInstance<T>(T instance) => _registered.Add((typeof(T), instance));
+    void IServiceRegistry.RegisterInstance<T>(T instance) => _registered.Add((typeof(T), instance));
 
     [Fact]
     public void RegistersOneInventorRetriever()
