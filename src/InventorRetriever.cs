@@ -5,8 +5,6 @@ using System.Runtime.InteropServices;
 using Finkit.ManicTime.Common.Win32.COM;
 using ManicTime.Client.Tracker.EventTracking.Publishers.ApplicationTracking;
 using ManicTime.Client.Tracker.Win.EventTracking.Publishers.ApplicationTracking.Handlers.DocumentTracking;
-using ReflectionDynamicWrapperExtension =
-    Finkit.ManicTime.Common.Win32.COM.ReflectionDynamicWrapperExtension;
 
 namespace Plugins.AutoDeskInventor;
 

@@ -1,6 +1,5 @@
 using Finkit.ManicTime.Shared.Plugins;
 using ManicTime.Client.Tracker.EventTracking.Publishers.ApplicationTracking;
-using Plugins.AutoDeskInventor;
 
 namespace Plugins.AutoDeskInventor;
 
