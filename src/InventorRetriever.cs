@@ -15,7 +15,7 @@ namespace Plugins.AutoDeskInventor;
 [DocumentRetreiver(DocumentCacheOption = DocumentCacheOption.AfterFirst)]
 public class InventorRetriever : DocumentRetreiverBase
 {
-    private const uint RpcServerCallRetryLater = 2147549450u;
+    private const uint RpcServerCallRetryLater = 0x8001010A;
 
     protected override bool CheckForProcess(ApplicationInfo application)
     {
